@@ -1,0 +1,12 @@
+/*
+ * Non-generic subclass of UnityEvent<int>, so that the int response can be serialized and edited
+ * in the Inspector.
+ */
+using UnityEngine;
+using UnityEngine.Events;
+
+
+public class UnityEvent_Int : UnityEvent<int>
+{
+
+}
