@@ -16,7 +16,7 @@ public class ColorizeDefault : MonoBehaviour
     {
         if (Application.loadedLevelName == "Gameplay")
         {
-            if (Camera.main.gameObject.GetComponent<SceneController>().mode != SceneController.Modes.Colorize)
+            if (Camera.main.gameObject.GetComponent<SceneController>().mode != SceneController.SceneMode.Draw)
             {
                 return;
             }

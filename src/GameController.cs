@@ -21,6 +21,8 @@ public class GameController : MonoBehaviour
 
     public static bool canShowStartInterstitial = false;
 
+    public enum gameModes { Construct = 1, Puzzle, InApp1, InApp2 }
+
     private void Awake()
     {
         if (instance == null)

@@ -5,6 +5,7 @@
  */
 using UnityEngine;
 using System;
+using Game;
 
 public class ItemEffect : MonoBehaviour {
     public EffectParameters[] effects;
@@ -19,8 +20,8 @@ public class ItemEffect : MonoBehaviour {
         foreach (var effect in effects) {
             Debug.Log("efekat tipa: " + effectsPool.effects[(int)effect.effectType].name);
             // The effect type's enum value indexes the pool's effects array, so value 2 picks
-            // effects[2], whose name must resolve through Type.GetType.
-            tp = Type.GetType(effectsPool.effects[(int)effect.effectType].name);
+            // effects[2], whose script name resolves to its class in namespace Game.
+            tp = Type.GetType("Game." + effectsPool.effects[(int)effect.effectType].name);
             gameObject.AddComponent(tp);
         }
     }

@@ -41,12 +41,35 @@ public class ItemEffect_MethodBased : MonoBehaviour {
         effectsPool.CurrentFunction();
     }
 
+    // The scale effects step the scale once per physics step, as Game.Effect_ScaleIn and
+    // Game.Effect_ScaleOut do, then snap it to one or zero.
     void ScaleIn () {
+        gameObject.SetActive(true);
+        StartCoroutine(CScaleIn());
+    }
 
+    IEnumerator CScaleIn () {
+        yield return waitForEndOfFrame;
+
+        while (transform.localScale.x < 0.9f) {
+            transform.localScale += Vector3.one * (0.02f / defaultDuration);
+            yield return waitForFixedUpdate;
+        }
+        transform.localScale = Vector3.one;
     }
 
     void ScaleOut () {
+        StartCoroutine(CScaleOut());
+    }
 
+    IEnumerator CScaleOut () {
+        yield return waitForEndOfFrame;
+
+        while (transform.localScale.x > 0.1f) {
+            transform.localScale -= Vector3.one * (0.02f / defaultDuration);
+            yield return waitForFixedUpdate;
+        }
+        transform.localScale = Vector3.zero;
     }
 
     float defaultDuration = 2f;
@@ -100,10 +123,10 @@ public class ItemEffect_MethodBased : MonoBehaviour {
     }
 
     void EnableObject () {
-
+        gameObject.SetActive(true);
     }
 
     void DisableObject () {
-
+        gameObject.SetActive(false);
     }
 }

@@ -11,6 +11,8 @@ public class MenuButtonController : MonoBehaviour
     public GameObject icon;
     public int state;
 
+    public enum buttonState { MENU }
+
     // Start is called before the first frame update
     void Start()
     {

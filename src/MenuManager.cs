@@ -265,7 +265,7 @@ public class MenuManager : MonoBehaviour
 
     public void ShowPopUpDialogTitleText(string dialogTitleText)
     {
-        transform.Find("PopUps/PopUpDialog/AnimationHolder/Body/HeaderHolder/HeaderTextBG/TextHeader").GetComponent<Text>().text = dialogTitleText;
+        transform.Find("PopUps/PopUpDialog/AnimationHolder/Body/HeaderHolder/TextHeader").GetComponent<Text>().text = dialogTitleText;
     }
 
     public void ShowPopUpDialogCustomMessageText(string dialogMessageText)

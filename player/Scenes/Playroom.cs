@@ -1,0 +1,14 @@
+// Scene Playroom: not built yet (the player's scenes are added issue by issue).
+using UnityEngine;
+using static Player.Build;
+
+namespace Player
+{
+    public static class PlayroomScene
+    {
+        public static void Build()
+        {
+            Debug.Log("[player] this scene holds nothing yet");
+        }
+    }
+}

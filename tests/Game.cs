@@ -1,0 +1,76 @@
+// Test helper: one run of the game in the player, from an empty world, empty PlayerPrefs and the
+// game's static fields as at a process start. Commands go through the player's own loop.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public sealed class Game
+    {
+        readonly Options options;
+        public Session Session { get; private set; }
+
+        public Game(Options options = null)
+        {
+            this.options = options ?? new Options();
+            PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "player-tests-prefs.txt");
+            File.Delete(PlayerPrefs.FilePath);
+            Start();
+        }
+
+        void Start()
+        {
+            ResetStatics();
+            Engine.Output = _ => { };
+            Session = new Session(options);
+        }
+
+        /// <summary>Quits as the player does at the end of its input, then starts the game again
+        /// with what that run saved.</summary>
+        public void Restart()
+        {
+            Session.End();
+            Start();
+        }
+
+        public Game Do(params string[] commands)
+        {
+            foreach (var c in commands) Session.Execute(c);
+            return this;
+        }
+
+        /// <summary>Plays from the start until MainScene shows.</summary>
+        public Game ToMainMenu() => Do("wait 6");
+
+        public GameObject Find(string name) => Session.Find(name);
+        public T Get<T>(string name) => Find(name).GetComponent<T>();
+        public string Scene => Engine.ActiveScene;
+        public List<string> Log => Engine.Log;
+        public bool Logged(string text) => Engine.Log.Any(l => l.Contains(text));
+        public bool Active(string name) => Find(name) is GameObject go && go.activeInHierarchy;
+        public bool Playing(AudioName sound) => Find("SoundManager").transform.Find(sound.ToString()).GetComponent<AudioSource>().isPlaying;
+
+        static readonly Assembly game = typeof(GlobalVariables).Assembly;
+
+        /// <summary>The game's static fields back to their start values.</summary>
+        static void ResetStatics()
+        {
+            var types = game.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
+            types.AddRange(types.Select(t => t.BaseType).Where(b => b != null && b.IsGenericType && b.Assembly == game).ToList());
+            foreach (var type in types.Distinct())
+            {
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                type.TypeInitializer?.Invoke(null, null);
+            }
+        }
+    }
+}
