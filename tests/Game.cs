@@ -21,7 +21,7 @@ namespace Tests
         public Game(Options options = null)
         {
             this.options = options ?? new Options();
-            PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "player-tests-prefs.txt");
+            PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), $"player-tests-prefs-{Environment.ProcessId}.txt");
             File.Delete(PlayerPrefs.FilePath);
             Start();
         }
