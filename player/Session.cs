@@ -68,11 +68,11 @@ namespace Player
                     Release();
                     break;
                 case "press":
-                    if (a.Length == 2) Press(Point(a), null);
+                    if (a.Length == 2) Press(Point(a), UiAt(Point(a)));
                     else { Need(a, 1); var o = Object(a[0]); Press(ScreenOf(o), Reachable(o) ? o : null); }
                     break;
                 case "move":
-                    if (a.Length == 2) Move(Point(a), null);
+                    if (a.Length == 2) Move(Point(a), UiAt(Point(a)));
                     else { Need(a, 1); var o = Object(a[0]); Move(ScreenOf(o), o); }
                     break;
                 case "release": Release(); break;
@@ -151,10 +151,27 @@ namespace Player
             return go;
         }
 
-        static Vector2 ScreenOf(GameObject go)
+        /// <summary>The UI object a press at a screen point reaches: the last drawn (lowest in the
+        /// hierarchy) enabled raycast-target graphic whose rect holds the point.</summary>
+        static GameObject UiAt(Vector2 point)
+        {
+            GameObject hit = null;
+            var corners = new Vector3[4];
+            foreach (var g in Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Graphic>()))
+            {
+                if (!g.enabled || !g.raycastTarget || !Reachable(g.gameObject) || !(g.transform is RectTransform rt)) continue;
+                rt.GetWorldCorners(corners);
+                Vector2 min = ScreenAt(corners[0]), max = ScreenAt(corners[2]);
+                if (point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y) hit = g.gameObject;
+            }
+            return hit;
+        }
+
+        static Vector2 ScreenOf(GameObject go) => ScreenAt(go.transform.position);
+
+        static Vector2 ScreenAt(Vector3 p)
         {
             var cam = Camera.main;
-            Vector3 p = go.transform.position;
             return cam != null ? (Vector2)cam.WorldToScreenPoint(p)
                 : new Vector2(UnityEngine.Screen.width / 2f + p.x * UnityEngine.Screen.height / 10f, UnityEngine.Screen.height / 2f + p.y * UnityEngine.Screen.height / 10f);
         }
