@@ -2,7 +2,8 @@
 // the current state of each layer, its parameters and speed, and runs what the controller's
 // animation data declares: state lengths, the state that follows, transitions on parameters,
 // animation events (a method sent to the animator's object at a time in the state) and
-// StateMachineBehaviours. The player declares controllers with AnimatorController.
+// StateMachineBehaviours (entered at the animator's next update, as in Unity, so a Play inside
+// OnStateEnter does not recurse). The player declares controllers with AnimatorController.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -76,7 +77,7 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         [Serializable]
-        internal sealed class LayerState { public string state; public float time, length = 1f, lastEvent = -1f; }
+        internal sealed class LayerState { public string state; public float time, length = 1f, lastEvent = -1f; public bool entered = true; }
 
         AnimatorController controller;
         Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
@@ -141,9 +142,7 @@ namespace UnityEngine
             ls.length = def?.length ?? 1f;
             ls.time = normalizedTime * ls.length;
             ls.lastEvent = ls.time - 1e-6f;
-            if (def == null) return;
-            foreach (var type in def.behaviours)
-                Behaviour(def.name, type).OnStateEnter(this, GetCurrentAnimatorStateInfo(layer), layer);
+            ls.entered = false;
         }
 
         StateMachineBehaviour Behaviour(string state, Type type)
@@ -178,6 +177,14 @@ namespace UnityEngine
                 var ls = layers[layer];
                 var def = controller.Find(layer, ls.state);
                 if (def == null) continue;
+                if (!ls.entered)
+                {
+                    ls.entered = true;
+                    foreach (var type in def.behaviours)
+                        Behaviour(def.name, type).OnStateEnter(this, GetCurrentAnimatorStateInfo(layer), layer);
+                    if (destroyed) return;
+                    if (ls.state != def.name) continue;
+                }
                 float end = ls.time + dt * speed;
                 foreach (var e in def.events.Where(e => e.time > ls.lastEvent && e.time <= end).ToList())
                 {
