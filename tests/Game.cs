@@ -60,16 +60,23 @@ namespace Tests
 
         static readonly Assembly game = typeof(GlobalVariables).Assembly;
 
-        /// <summary>The game's static fields back to their start values.</summary>
+        /// <summary>Each static field's value as its class constructor left it, read before the first
+        /// run (.NET runs a class constructor once: invoking it again does nothing).</summary>
+        static Dictionary<FieldInfo, object> startValues;
+
+        /// <summary>The game's static fields back to their start values; an object other than a
+        /// string is made anew (as ItemState's event).</summary>
         static void ResetStatics()
         {
             var types = game.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
             types.AddRange(types.Select(t => t.BaseType).Where(b => b != null && b.IsGenericType && b.Assembly == game).ToList());
-            foreach (var type in types.Distinct())
+            var fields = types.Distinct().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToList();
+            startValues ??= fields.ToDictionary(f => f, f => f.GetValue(null));
+            foreach (var f in fields)
             {
-                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
+                var v = startValues[f];
+                f.SetValue(null, v == null || v is string || v.GetType().IsValueType ? v : Activator.CreateInstance(v.GetType()));
             }
         }
     }
