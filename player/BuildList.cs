@@ -23,6 +23,7 @@ namespace Player
             Engine.AddScene("Gameplay_Learn", LearnScene.Build);
             Engine.AddScene("Gameplay", ColoringScene.Build);
             Characters.Register();
+            BathroomScene.Register();
             SleepScene.Register();
             LunchScene.Register();
             BirthdayScene.Register();
