@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,16 @@ namespace Tests
 
         static readonly Assembly game = typeof(GlobalVariables).Assembly;
 
+        /// <summary>Runs a type initializer again: reflection's Invoke runs one only the first time.</summary>
+        static void RunAgain(ConstructorInfo initializer)
+        {
+            var method = new DynamicMethod("RunAgain", null, Type.EmptyTypes, initializer.DeclaringType.Module, true);
+            var il = method.GetILGenerator();
+            il.Emit(OpCodes.Call, initializer);
+            il.Emit(OpCodes.Ret);
+            method.Invoke(null, null);
+        }
+
         /// <summary>The game's static fields back to their start values.</summary>
         static void ResetStatics()
         {
@@ -69,7 +80,7 @@ namespace Tests
             {
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
+                if (type.TypeInitializer != null) RunAgain(type.TypeInitializer);
             }
         }
     }
