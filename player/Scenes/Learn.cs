@@ -67,7 +67,7 @@ namespace Player
         {
             var page = Obj(name);
             Part("Sky", page.transform, 0, 250, 1100, 300, "Sky");
-            Part("Background", page.transform, 0, -150, 1100, 500, "Background");
+            Part("Ground", page.transform, 0, -150, 1100, 500, "Background");
             var fig = Part(figure, page.transform, -200, -100, 300, 300, "Drawable");
             var det = Part(detail, fig.transform, 80, 60, 80, 80);
             det.Add<ColorizeDefault>(c => c.interactionColor = Yellow);
