@@ -59,18 +59,22 @@ namespace Tests
         public bool Playing(AudioName sound) => Find("SoundManager").transform.Find(sound.ToString()).GetComponent<AudioSource>().isPlaying;
 
         static readonly Assembly game = typeof(GlobalVariables).Assembly;
+        static readonly Dictionary<FieldInfo, object> startValues = new Dictionary<FieldInfo, object>();
 
-        /// <summary>The game's static fields back to their start values.</summary>
+        /// <summary>The game's static fields back to their start values. A type initializer runs
+        /// once a process (invoking it again does nothing), so the values it gave are read at the
+        /// first reset, and an object it made (an event) is made anew.</summary>
         static void ResetStatics()
         {
             var types = game.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
             types.AddRange(types.Select(t => t.BaseType).Where(b => b != null && b.IsGenericType && b.Assembly == game).ToList());
             foreach (var type in types.Distinct())
-            {
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
-            }
+                {
+                    if (f.IsLiteral || f.IsInitOnly) continue;
+                    if (!startValues.TryGetValue(f, out var v)) startValues[f] = v = f.GetValue(null);
+                    f.SetValue(null, v == null || v is string || v.GetType().IsValueType ? v : Activator.CreateInstance(v.GetType()));
+                }
         }
     }
 }
