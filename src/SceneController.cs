@@ -56,6 +56,7 @@ public class SceneController : MonoBehaviour
 	public int puzzleHits = 0;
 	public int puzzlePieces = 0;
 	public float puzzleTargetOffset = 0.6f;
+	GameObject loadedEpisode, puzzleEntry;
 
 	float spawnTime;
 	public int maxNumberOfObjectsPerScene = 110;
@@ -292,6 +293,22 @@ public class SceneController : MonoBehaviour
 		}
 		else if (mode == SceneMode.Puzzle)
 		{
+			if (selectedGameObject != null && puzzleTarget != null)
+			{
+				if (Vector2.Distance(selectedGameObject.transform.position, puzzleTarget.transform.position) <= puzzleTargetOffset)
+				{
+					selectedGameObject.transform.position = puzzleTarget.transform.position;
+					puzzleHits++;
+					Destroy(puzzleEntry);
+				}
+				else
+				{
+					Destroy(selectedGameObject);
+				}
+			}
+			selectedGameObject = null;
+			puzzleTarget = null;
+
 			// CHECK COMPLETed
 			if (puzzleHits >= puzzlePieces)
 			{
@@ -654,6 +671,8 @@ public class SceneController : MonoBehaviour
 			Color32 checkCOL = new Color32((byte)(palette[i].r * 255), (byte)(palette[i].g * 255), (byte)(palette [i].b * 255), 255);
 			
 			icon.GetComponent<ButtonColor>().color.GetComponent<Image>().color = checkCOL;
+			int colorIndex = i;
+			icon.GetComponent<Button>().onClick.AddListener(() => SetColor(colorIndex));
 		}
 		
 		
@@ -1068,6 +1087,8 @@ public class SceneController : MonoBehaviour
 	public static GameObject FindObjectRoot(Transform selectedPart)
 	{
 
+		if (selectedPart.parent == null || selectedPart.parent.parent == null)
+			return selectedPart.gameObject;
 		return FindObjectRoot(selectedPart.parent);
 	}
 
@@ -1105,6 +1126,7 @@ public class SceneController : MonoBehaviour
 
 	void CleanDraw()
 	{
+		CleanSprites(loadedEpisode);
 	}
 	
 	public void CleanSprites(GameObject target)
@@ -1156,6 +1178,18 @@ public class SceneController : MonoBehaviour
 
 	public void SetPuzzle()
 	{
+		foreach (Transform piece in loadedEpisode.transform)
+		{
+			if (piece.tag == "Background" || piece.tag == "Sky")
+				continue;
+			GameObject h = (GameObject)Instantiate(objectInterfacePrefab);
+			h.transform.SetParent(objectsPanel.transform.GetChild(1).GetChild(0));
+			EventTrigger.Entry spawn = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
+			spawn.callback.AddListener(data => { puzzleEntry = h; ConstuctSpawn(piece.gameObject); });
+			h.AddComponent<EventTrigger>().triggers.Add(spawn);
+			DimmSprites(piece.gameObject);
+			puzzlePieces++;
+		}
 		objectsPanel.transform.GetChild(1).GetChild(0).GetComponent<DynamicContentSize>().SetSizeAndChildern();
 
 		mode = SceneMode.Puzzle;
@@ -1329,6 +1363,7 @@ public class SceneController : MonoBehaviour
 		GameObject t = (GameObject)(Resources.Load("episodes/" + episodeName, typeof(Object)));
 		
 		GameObject tmp = (GameObject)(Instantiate(t, new Vector3(0,0,10), Quaternion.identity));
+		loadedEpisode = tmp;
 		
 		StartCoroutine("ShiftEpisode", tmp);
 		
@@ -1895,5 +1930,7 @@ public class SceneController : MonoBehaviour
 	
 	public void ButtonClickSound()
 	{
+		if (SoundManager.Instance != null)
+			SoundManager.Instance.Play_SoundFX(AudioName.ButtonClick);
 	}
 }
