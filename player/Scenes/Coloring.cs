@@ -20,6 +20,7 @@ namespace Player
             var undo = sc.gameObject.Add<UndoController>();
             var menu = Common.MenuCanvas();
             var canvas = menu.transform;
+            // The shop is the third pop-up: SceneController's back press closes disabledObjects[2].
             var shop = Common.PopUp("PopUpShop", canvas.Find("PopUps"));
             Ui("ButtonExit", shop.Child("AnimationHolder/Body").transform, 280, 300).Button((menu, "ButtonClickSound", null), (menu, "ClosePopUpMenu", shop));
             menu.disabledObjects = menu.disabledObjects.Append(shop).ToArray();
@@ -42,9 +43,8 @@ namespace Player
             colors.Add<BoxCollider2D>(c => c.size = new Vector2(200, 800));
             Stretch("Bg", colors.transform).Image("ColorsPanel");
             var mask = Ui("MaskHolder", colors.transform, 0, 0, 200, 760);
-            var scroll = Stretch("ScrollHolder", mask.transform);
-            scroll.Add<DynamicContentSize>();
-            mask.Add<ScrollRect>(s => s.content = (RectTransform)scroll.transform);
+            Stretch("ScrollHolder", mask.transform).Add<DynamicContentSize>();
+            mask.Add<ScrollRect>();
 
             // The button groups (children 0-3), the menu button (4) and the panels button (5).
             var buttons = Stretch("ButtonsHolder", main);
