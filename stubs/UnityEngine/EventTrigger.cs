@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (not Unity): EventTrigger, the component a scene uses to call
-// methods when the pointer goes down on or up from an object (the scroll arrows held down).
+// Stand-in for the Unity engine (not Unity): EventTrigger, a component that calls the listeners of
+// its entries when the event system sends it the pointer event each entry names.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -11,13 +11,19 @@ namespace UnityEngine.EventSystems
     public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
-        [Serializable] public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
 
-        public List<Entry> triggers = new List<Entry>();
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers { get; set; } = new List<Entry>();
 
         void Execute(EventTriggerType id, BaseEventData eventData)
         {
-            foreach (var entry in triggers)
+            foreach (var entry in triggers.ToArray())
                 if (entry.eventID == id) entry.callback.Invoke(eventData);
         }
 
