@@ -48,6 +48,7 @@ namespace Tests
             Assert.Equal("LoadingScene", game.Scene);
             game.Do("wait 1.1");
             Assert.Equal("Gameplay_Sleep", game.Scene);
+            Assert.True(game.Active("BabyGirl(Clone)"));
         }
 
         [Fact]
@@ -71,6 +72,24 @@ namespace Tests
 
             game.Do("key Escape", "tap ButtonYes");
             Assert.True(game.Session.Quit);
+        }
+
+        [Fact]
+        public void HomeInAnActivityAsksThenClearsTheBabyAndGoesBackToMainScene()
+        {
+            var game = new Game().ToMainMenu();
+            game.Do("tap ButtonBirthday", "wait 2.5", "tap BabyBoy", "wait 2.5");
+            Assert.Equal("Gameplay_Birthday", game.Scene);
+
+            game.Do("key Escape");
+            Assert.True(game.Active("PopUpDialog"));
+            game.Do("key Escape", "wait 1.3");
+            Assert.False(game.Active("PopUpDialog"));
+
+            game.Do("tap ButtonHome");
+            Assert.Equal("", GlobalVariables.selectedCharacter);
+            game.Do("tap ButtonYes", "wait 2.5");
+            Assert.Equal("MainScene", game.Scene);
         }
 
         [Fact]
