@@ -58,19 +58,29 @@ namespace Tests
         public bool Active(string name) => Find(name) is GameObject go && go.activeInHierarchy;
         public bool Playing(AudioName sound) => Find("SoundManager").transform.Find(sound.ToString()).GetComponent<AudioSource>().isPlaying;
 
-        static readonly Assembly game = typeof(GlobalVariables).Assembly;
+        /// <summary>The start values of the game's static fields, read when the tests load, before
+        /// any game code runs.</summary>
+        static List<(FieldInfo field, object value)> initial;
 
-        /// <summary>The game's static fields back to their start values.</summary>
-        static void ResetStatics()
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void ReadStatics()
         {
+            var game = typeof(GlobalVariables).Assembly;
             var types = game.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
             types.AddRange(types.Select(t => t.BaseType).Where(b => b != null && b.IsGenericType && b.Assembly == game).ToList());
-            foreach (var type in types.Distinct())
+            initial = types.Distinct().SelectMany(t =>
             {
-                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
-            }
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly);
+            }).Select(f => (f, f.GetValue(null))).ToList();
+        }
+
+        /// <summary>The game's static fields back to their start values; an object made by an
+        /// initializer (an event) is made anew.</summary>
+        static void ResetStatics()
+        {
+            foreach (var (field, value) in initial)
+                field.SetValue(null, value == null || value is string || value.GetType().IsValueType ? value : Activator.CreateInstance(value.GetType()));
         }
     }
 }
