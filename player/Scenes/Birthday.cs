@@ -59,7 +59,12 @@ namespace Player
 
             var misc = Stretch("MiscHolder", menu.transform).transform;
             misc.SetSiblingIndex(3);
-            Ui("Confetti", misc, 0, 300, 1600, 400, active: false).Image("Confetti");
+            var confetti = Ui("Confetti", misc, 0, 300, 1600, 400, active: false);
+            confetti.Image("Confetti");
+            // The first shower of confetti falls once and removes itself.
+            var burst = Ui("ConfettiBurst", confetti.transform, 0, 0, 1600, 400);
+            burst.Image("ConfettiBurst");
+            burst.Add<AutoDestroy>(a => a.delayTime = 3f);
             Ui("DiscoBall", misc, 0, 420, 200, 200, active: false).Image("DiscoBall");
             manager.miscHolder = misc;
 
@@ -96,16 +101,6 @@ namespace Player
             manager.selectCategoryContentHolder = bar;
             manager.levelConfig = new[] { new Phase { itemsInPhase = buttons } };
             manager.aspectFix = new[] { bar, panels };
-        }
-
-        /// <summary>The resources this scene loads.</summary>
-        public static void Register()
-        {
-            // Same asset as LunchScene registers (ItemEffect loads it; the playground uses it):
-            // the effect scripts in the order of EffectType.
-            if (Resources.Load("EffectsPool") == null)
-                Resources.Register("EffectsPool", () => Asset<Game.EffectsPool>("EffectsPool", p => p.effects =
-                    System.Enum.GetNames(typeof(EffectType)).Select(n => (Object)new TextAsset { name = "Effect_" + n }).ToList()));
         }
     }
 }

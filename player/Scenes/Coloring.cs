@@ -125,6 +125,7 @@ namespace Player
             {
                 var entry = Ui("ObjectEntry", null, 0, 0, 160, 160);
                 entry.Image("ObjectEntry");
+                entry.Add<ButtonObject>(b => b.icon = Ui("Icon", entry.transform, 0, 0, 140, 140));
                 return entry;
             });
         }
