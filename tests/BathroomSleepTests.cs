@@ -1,4 +1,3 @@
-using System.Linq;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -78,9 +77,11 @@ namespace Tests
             Assert.True(game.Active("MobileBoy_3/LockedHolder"));
             Assert.False(PlayerPrefs.HasKey("MobileBoy_3"));
             game.Do("tap MobileBoy_3/LockedHolder");
+            Assert.True(game.Logged("[activity] PlayAd"));
+            Assert.True(game.Active("MobileBoy_3/LockedHolder"));
+            game.Do("wait 0.02");
             Assert.False(game.Active("MobileBoy_3/LockedHolder"));
-            Assert.Equal(new[] { "[activity] PlayAd", "UnlockItemForVideo" },
-                game.Log.Where(l => l == "[activity] PlayAd" || l == "UnlockItemForVideo"));
+            Assert.True(PlayerPrefs.HasKey("MobileBoy_3"));
             game.Restart();
             To(game, "Sleep", "Boy").Do("drag Rattle RattleTarget");
             Assert.False(game.Active("MobileBoy_3/LockedHolder"));
