@@ -62,7 +62,6 @@ namespace UnityEngine
     {
         internal string name;
         public int nameHash => Animator.StringToHash(name ?? "");
-        public int shortNameHash => nameHash;
         public float length { get; internal set; }
         public float normalizedTime { get; internal set; }
         public bool IsName(string n) => n == name;
@@ -71,7 +70,6 @@ namespace UnityEngine
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public sealed class Animator : Behaviour
@@ -161,7 +159,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
 
         /// <summary>host: the current state of each layer, and the bools that are on.</summary>
         public string Describe() =>

@@ -22,8 +22,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string method, object argument = null, bool dynamic = false) =>
             persistent.Add(new PersistentCall { target = target, method = method, argument = argument, dynamic = dynamic });
 
-        public int GetPersistentEventCount() => persistent.Count;
-
         internal UnityEventBase CloneMapped(Func<Object, Object> map)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);

@@ -44,7 +44,6 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition { get; private set; }
         public static bool multiTouchEnabled { get; set; } = true;
-        public static int touchCount => 0;
         static bool held, down, up;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
         internal static GameObject downTarget, overTarget;
@@ -54,7 +53,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-        public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
         public static bool GetButtonDown(string button) => button == "Cancel" && keysDown.Contains(KeyCode.Escape);
 
         internal static bool PointerWentDown => down;
@@ -126,23 +124,18 @@ namespace UnityEngine
     {
         public static string FilePath { get; set; } = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE")
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-stand-in", "PlayerPrefs.txt");
-        static Dictionary<string, object> values;
+        static Dictionary<string, int> values;
 
-        static Dictionary<string, object> Values
+        /// <summary>The file holds a line "i, key, value" (tab-separated, key escaped) per int.</summary>
+        static Dictionary<string, int> Values
         {
             get
             {
                 if (values != null) return values;
-                values = new Dictionary<string, object>();
+                values = new Dictionary<string, int>();
                 if (File.Exists(FilePath))
-                    foreach (var line in File.ReadAllLines(FilePath))
-                    {
-                        var p = line.Split('\t');
-                        if (p.Length != 3) continue;
-                        string key = Uri.UnescapeDataString(p[1]), raw = Uri.UnescapeDataString(p[2]);
-                        values[key] = p[0] == "i" ? int.Parse(raw, CultureInfo.InvariantCulture)
-                            : p[0] == "f" ? float.Parse(raw, CultureInfo.InvariantCulture) : (object)raw;
-                    }
+                    foreach (var p in File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(p => p.Length == 3 && p[0] == "i"))
+                        values[Uri.UnescapeDataString(p[1])] = int.Parse(p[2], CultureInfo.InvariantCulture);
                 return values;
             }
         }
@@ -151,20 +144,14 @@ namespace UnityEngine
         public static void Reload() => values = null;
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value;
-        public static void SetFloat(string key, float value) => Values[key] = value;
-        public static void SetString(string key, string value) => Values[key] = value;
-        public static void DeleteKey(string key) => Values.Remove(key);
 
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
             File.WriteAllLines(FilePath, Values.Select(kv =>
-                (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t"
-                + Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
+                "i\t" + Uri.EscapeDataString(kv.Key) + "\t" + kv.Value.ToString(CultureInfo.InvariantCulture)));
         }
     }
 
@@ -219,13 +206,9 @@ namespace UnityEngine
                         (p.y - transform.position.y) / UnitsPerPixel + Screen.height / 2f, p.z - transform.position.z);
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public sealed class Canvas : Behaviour
     {
         public float planeDistance = 100f;
-        public RenderMode renderMode = RenderMode.ScreenSpaceCamera;
-        public int sortingOrder;
         public bool overrideSorting;
     }
 
@@ -260,7 +243,6 @@ namespace UnityEngine
         }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
-        public Color GetPixel(int x, int y) => pixels[y * width + x];
         public void Apply() { }
     }
 
@@ -280,7 +262,7 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake;
+        public bool loop, mute;
         bool playing;
         float startTime;
 

@@ -19,8 +19,6 @@ namespace UnityEngine
             set { if (this is Component c) c.gameObject.name = value; else objectName = value; }
         }
 
-        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
-
         // A destroyed object equals null, as in Unity.
         public static bool operator ==(Object a, Object b)
         {
@@ -76,7 +74,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeField;
         public bool activeInHierarchy => activeField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -150,9 +147,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
@@ -189,8 +184,6 @@ namespace UnityEngine
             set => localPosition = parentField == null ? value : Divide(value - parentField.position, parentField.lossyScale);
         }
         public Quaternion rotation { get => localRotation; set => localRotation = value; }
-        public Vector3 eulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value.x, value.y, value.z); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value.x, value.y, value.z); }
         public void Rotate(Vector3 eulers) => localRotation = new Quaternion { eulerAngles = localRotation.eulerAngles + eulers };
         public Vector3 InverseTransformPoint(Vector3 p) => Divide(p - position, lossyScale);
         public Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(lossyScale, p);
@@ -220,7 +213,6 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public bool IsChildOf(Transform p) => this == p || (parentField != null && parentField.IsChildOf(p));
 
         /// <summary>A child by name or by path "a/b/c", inactive children included.</summary>
         public Transform Find(string path)

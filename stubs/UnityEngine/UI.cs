@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         readonly List<Vector3> vertices = new List<Vector3>();
-        public int currentVertCount => vertices.Count;
         public void Clear() => vertices.Clear();
     }
 
@@ -28,7 +27,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Sprite overrideSprite;
-        public bool preserveAspect;
     }
 
     public sealed class Text : MaskableGraphic
