@@ -1,6 +1,6 @@
 /*
  * Sits on a scrolling list's content object. SetSizeAndChildern stacks the active children in a
- * column from the top and makes the content tall enough to hold them all.
+ * centred column from the top and makes the content tall enough to hold them all.
  */
 using UnityEngine;
 
@@ -26,7 +26,7 @@ public class DynamicContentSize : MonoBehaviour
 			if (child.gameObject.activeSelf)
 			{
 				RectTransform childRect = child.GetComponent<RectTransform>();
-				childRect.anchoredPosition = new Vector2(childRect.anchoredPosition.x, top - childRect.sizeDelta.y / 2);
+				childRect.anchoredPosition = new Vector2(0, top - childRect.sizeDelta.y / 2);
 				top -= childRect.sizeDelta.y;
 			}
 		}

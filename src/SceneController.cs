@@ -1315,6 +1315,7 @@ public class SceneController : MonoBehaviour
 	{
 		puzzlePieces = 0; 
 		puzzleHits = -1;
+		Destroy(loadedEpisode);
 
 		undoController.ExitClean();
 	}
@@ -1683,6 +1684,7 @@ public class SceneController : MonoBehaviour
 		}
 		
 		buttonsHolder.SetActive(false);
+		UnloadEpisode();
 
 
 		if (GameController.gameMode == (int)GameController.gameModes.Construct)
@@ -1779,7 +1781,10 @@ public class SceneController : MonoBehaviour
 				Debug.Log("BACK - PANEL");
 
 				if (shopPanelOpen)
+				{
 					GameObject.Find("Canvas").GetComponent<MenuManager>().ClosePopUpMenu(shopPanel);
+					shopPanelOpen = false;
+				}
 
 				if (dialogOpen)
 					GameObject.Find("Canvas").GetComponent<MenuManager>().ClosePopUpMenu(GameObject.Find("Canvas").GetComponent<MenuManager>().disabledObjects[2]);

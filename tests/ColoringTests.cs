@@ -21,13 +21,16 @@ namespace Tests
         static Color ColorOf(Game game, string path) => game.Get<SpriteRenderer>(path).color;
         static string Anim(Game game, string name) => game.Get<Animator>(name).Describe();
 
-        /// <summary>Drags the first offered piece and drops it dx world units right of target.</summary>
-        static void Drop(Game game, string target, float dx)
+        /// <summary>The screen pixels "x y" dx world units right of an object.</summary>
+        static string Pixels(Game game, string name, float dx = 0)
         {
-            var at = Camera.main.WorldToScreenPoint(game.Find(target).transform.position);
-            string x = (at.x + dx * Screen.height / 10f).ToString(CultureInfo.InvariantCulture);
-            game.Do("press ObjectEntry(Clone)", $"move {x} {at.y.ToString(CultureInfo.InvariantCulture)}", "release");
+            var at = Camera.main.WorldToScreenPoint(game.Find(name).transform.position);
+            return (at.x + dx * Screen.height / 10f).ToString(CultureInfo.InvariantCulture) + " " + at.y.ToString(CultureInfo.InvariantCulture);
         }
+
+        /// <summary>Drags the first offered piece and drops it dx world units right of target.</summary>
+        static void Drop(Game game, string target, float dx) =>
+            game.Do("press ObjectEntry(Clone)", "move " + Pixels(game, target, dx), "release");
 
         [Fact]
         public void PickPlaceColourAndGoBack()
@@ -42,7 +45,7 @@ namespace Tests
             Assert.False(game.Active("PuzzleButtonGroup"));
 
             var palette = Controller(game).palette;
-            game.Do("press Wall", "release", "tap ColorIcon(Clone)", "press Crown", "release");
+            game.Do("press Wall", "release", "tap ColorIcon(Clone)", "press " + Pixels(game, "Tree(Clone)/" + Part + "Crown"), "release");
             Assert.Equal(palette[2], ColorOf(game, "House(Clone)/" + Part + "Wall"));
             Assert.Equal(palette[2], ColorOf(game, "House(Clone)/" + Part + "Window"));
             Assert.Equal(new Color(0.6f, 0.3f, 0.1f), ColorOf(game, "House(Clone)/" + Part + "Door"));
@@ -68,6 +71,30 @@ namespace Tests
             game.Do("key Escape", "wait 1");
             Assert.True(game.Active("SelectScene"));
             Assert.False(game.Active("SelectEpisode"));
+            game.Do("key Escape", "wait 4");
+            Assert.Equal("MainScene", game.Scene);
+        }
+
+        [Fact]
+        public void AnotherEpisodeReplacesTheFirst()
+        {
+            var game = ToPuzzle().Do("drag ObjectEntry(Clone) House", "drag ObjectEntry(Clone) Tree", "wait 2.5", "press Crown", "release");
+            var oldCrown = game.Get<SpriteRenderer>("Tree(Clone)/" + Part + "Crown");
+            var coloured = oldCrown.color;
+            game.Do("tap ButtonBack", "wait 2", "tap EpisodeHolder2", "wait 4", "tap ButtonUndo");
+            Assert.Null(game.Find("Scene1Episode1(Clone)"));
+            Assert.NotNull(game.Find("Scene1Episode2(Clone)"));
+            Assert.Equal(coloured, oldCrown.color);
+        }
+
+        [Fact]
+        public void EscapeGoesBackAfterTheShop()
+        {
+            var game = new Game().ToMainMenu().Do("tap ButtonColoring", "wait 3", "tap BabyGirl", "wait 6.5",
+                "tap SceneHolder5", "wait 1", "key Escape", "wait 1");
+            Assert.Equal("Closed", Anim(game, "PopUpShop"));
+            game.Do("tap SceneHolder1", "wait 1", "key Escape", "wait 1");
+            Assert.True(game.Active("SelectScene"));
             game.Do("key Escape", "wait 4");
             Assert.Equal("MainScene", game.Scene);
         }

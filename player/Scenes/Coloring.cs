@@ -114,9 +114,11 @@ namespace Player
             sc.episodeSprites = Enumerable.Range(0, Scenes * Episodes).Select(i => Sprite($"Scene{i / Episodes + 1}Episode{i % Episodes + 1}")).ToList();
             sc.bgSprites = new[] { Sprite("SelectBg0"), Sprite("SelectBg1") };
             // The colour icon carries no listener of its own: SceneController gives it SetColor.
+            // Both prefabs are made at the canvas's scale, so SetParent keeps their size on a panel.
             sc.iconPrefab = Prefab(() =>
             {
                 var icon = Ui("ColorIcon", null, 0, 0, 160, 110);
+                icon.transform.localScale = Vector3.one * (10f / CanvasHeight);
                 icon.Button();
                 icon.Add<ButtonColor>(b => b.color = Ui("Color", icon.transform, 0, 0, 90, 90).Image("ColorBlob"));
                 return icon;
@@ -124,6 +126,7 @@ namespace Player
             sc.objectInterfacePrefab = Prefab(() =>
             {
                 var entry = Ui("ObjectEntry", null, 0, 0, 160, 160);
+                entry.transform.localScale = Vector3.one * (10f / CanvasHeight);
                 entry.Image("ObjectEntry");
                 entry.Add<ButtonObject>(b => b.icon = Ui("Icon", entry.transform, 0, 0, 140, 140));
                 return entry;
