@@ -211,6 +211,7 @@ namespace Player
                     case SpriteRenderer s: text.Append($"  sprite={s.sprite?.name ?? "none"} color={Hex(s.color)}"); break;
                     case Button b when !b.interactable || !b.enabled: text.Append("  (button off)"); break;
                     case Animator an: text.Append($"  anim={an.Describe()}"); break;
+                    case ScrollRect sr: text.Append($"  scroll={sr.verticalNormalizedPosition:F2}"); break;
                     case AudioSource au when au.isPlaying: text.Append("  playing"); break;
                     case ParticleSystem p when p.isPlaying: text.Append("  particles"); break;
                 }

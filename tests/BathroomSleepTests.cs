@@ -64,10 +64,18 @@ namespace Tests
         {
             var game = To(new Game(), "Sleep", "Boy").Do("drag Rattle RattleTarget");
             Assert.True(game.Active("MobileBoy_0/SelectedImage"));
-            game.Do("tap MobileBoy_2");
+            // The items stand one under another: the third is 170 pixels below the second.
+            game.Do("press 460 465", "release");
             Assert.Equal("MobileBoy2", game.Get<Image>("Mobile").sprite.name);
             Assert.True(game.Active("MobileBoy_2/SelectedImage"));
             Assert.False(game.Active("MobileBoy_0/SelectedImage"));
+            game.Do("press 460 635", "release");
+            Assert.Equal("MobileBoy1", game.Get<Image>("Mobile").sprite.name);
+
+            var scroll = game.Get<ScrollRect>("ScrollView");
+            float top = scroll.verticalNormalizedPosition;
+            game.Do("press ArrowDown", "wait 0.3", "release");
+            Assert.True(scroll.verticalNormalizedPosition < top);
         }
 
         [Fact]

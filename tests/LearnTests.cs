@@ -30,8 +30,10 @@ namespace Tests
             var game = OpenBook(ToLearn());
             Assert.Equal("Gameplay_Learn", game.Scene);
             Assert.True(game.Active("BabyGirl(Clone)"));
+            // The colours stand in a column at the right: the second from the top is red.
+            game.Do("press 1780 590", "release");
             Tap(game, "Ground");
-            Assert.Equal(Blue, ColorOf(game, "Ground"));
+            Assert.Equal(Color.red, ColorOf(game, "Ground"));
             game.Do("tap ButtonDone", "wait 1.5", "tap ButtonDrawing", "wait 1", "tap ColorGreen", "tap ButtonFill");
             Assert.False(game.Active("PopUpColoringBook"));
             var paint = game.Get<AdvancedMobilePaint.AdvancedMobilePaint>("PaintCanvas");

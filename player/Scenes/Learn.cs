@@ -103,7 +103,9 @@ namespace Player
             ui.Animator(new AnimatorController("ColoringBookUI").State("ColorsHidden").State("ColorsShown")
                 .Transition(null, "ColorsShown", "ShowColors", true).Transition(null, "ColorsHidden", "ShowColors", false));
             book.coloringBookUI = ui;
-            book.colorsContentHolder = Ui("ColorsContent", Ui("Colors", ui.transform, 820, 0, 232, 700).transform).transform;
+            var colors = Ui("ColorsContent", Ui("Colors", ui.transform, 820, 0, 232, 700).transform);
+            colors.Add<VerticalLayoutGroup>();
+            book.colorsContentHolder = colors.transform;
             Ui("ButtonToggleColors", ui.transform, 820, 420).Button((menu, "ButtonClickSound", null), (book, "ToggleColors", null));
             Ui("ButtonUndo", ui.transform, -820, -200).Button((menu, "ButtonClickSound", null), (book.undoController, "UndoLastStep", null));
             Ui("ButtonRedo", ui.transform, -820, -350).Button((menu, "ButtonClickSound", null), (book.undoController, "RedoLastStep", null));

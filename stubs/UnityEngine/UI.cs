@@ -77,6 +77,20 @@ namespace UnityEngine.UI
     public sealed class VerticalLayoutGroup : LayoutGroup
     {
         public float spacing;
+
+        /// <summary>The layout pass: the active children in a column from the top of the rect
+        /// (padding.top, then each child's height and the spacing), keeping their x.</summary>
+        internal void Layout()
+        {
+            float top = ((RectTransform)transform).rect.height / 2 - padding.top;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf || !(child is RectTransform rt)) continue;
+                float height = rt.rect.height;
+                rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, top - height / 2);
+                top -= height + spacing;
+            }
+        }
     }
 
     public sealed class GraphicRaycaster : Behaviour { }
