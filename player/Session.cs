@@ -64,12 +64,12 @@ namespace Player
                 case "tap":
                     Need(a, 1);
                     var tapped = Ui(a[0]);
-                    Press(ScreenOf(tapped), tapped);
+                    Press(ScreenOf(tapped), Hit(tapped));
                     Release();
                     break;
                 case "press":
                     if (a.Length == 2) Press(Point(a), UiAt(Point(a)));
-                    else { Need(a, 1); var o = Object(a[0]); Press(ScreenOf(o), Reachable(o) ? o : null); }
+                    else { Need(a, 1); var o = Object(a[0]); Press(ScreenOf(o), Hit(o)); }
                     break;
                 case "move":
                     if (a.Length == 2) Move(Point(a), UiAt(Point(a)));
@@ -81,7 +81,7 @@ namespace Player
                     var item = Object(a[0]);
                     var target = Object(a[1]);
                     float hold = a.Length > 2 ? Seconds(a[2]) : 0.5f;
-                    Press(ScreenOf(item), Reachable(item) ? item : null);
+                    Press(ScreenOf(item), Hit(item));
                     Move(ScreenOf(target), target);
                     Engine.Run(hold);
                     Release();
@@ -151,13 +151,18 @@ namespace Player
             return go;
         }
 
+        /// <summary>What a press at a UI object's point reaches among it and what it holds (a covering
+        /// child takes it), or the object itself; nothing when no raycaster reaches it.</summary>
+        static GameObject Hit(GameObject go) => Reachable(go) ? UiAt(ScreenOf(go), go) ?? go : null;
+
         /// <summary>The UI object a press at a screen point reaches: the last drawn (lowest in the
-        /// hierarchy) enabled raycast-target graphic whose rect holds the point.</summary>
-        static GameObject UiAt(Vector2 point)
+        /// hierarchy) enabled raycast-target graphic whose rect holds the point, among within and
+        /// its children when given, else among all.</summary>
+        static GameObject UiAt(Vector2 point, GameObject within = null)
         {
             GameObject hit = null;
             var corners = new Vector3[4];
-            foreach (var g in Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Graphic>()))
+            foreach (var g in (within != null ? new[] { within } : Engine.Roots).SelectMany(r => r.GetComponentsInChildren<Graphic>()))
             {
                 if (!g.enabled || !g.raycastTarget || !Reachable(g.gameObject) || !(g.transform is RectTransform rt)) continue;
                 rt.GetWorldCorners(corners);

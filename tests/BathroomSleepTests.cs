@@ -81,15 +81,19 @@ namespace Tests
         [Fact]
         public void VideoItemUnlocksOnlyAfterTheAdAndStaysUnlocked()
         {
-            var game = To(new Game(), "Sleep", "Boy").Do("drag Rattle RattleTarget", "tap MobileBoy_3");
-            Assert.True(game.Active("MobileBoy_3/LockedHolder"));
-            Assert.False(PlayerPrefs.HasKey("MobileBoy_3"));
-            game.Do("tap MobileBoy_3/LockedHolder");
+            var game = To(new Game(), "Sleep", "Boy").Do("drag Rattle RattleTarget");
+            var mobile = game.Get<Image>("Mobile").sprite;
+            // The tap lands on the lock drawn over the item, which asks for the ad.
+            game.Do("tap MobileBoy_3");
             Assert.True(game.Logged("[activity] PlayAd"));
             Assert.True(game.Active("MobileBoy_3/LockedHolder"));
+            Assert.Same(mobile, game.Get<Image>("Mobile").sprite);
+            Assert.False(PlayerPrefs.HasKey("MobileBoy_3"));
             game.Do("wait 0.02");
             Assert.False(game.Active("MobileBoy_3/LockedHolder"));
             Assert.True(PlayerPrefs.HasKey("MobileBoy_3"));
+            game.Do("tap MobileBoy_3");
+            Assert.Equal("MobileBoy3", game.Get<Image>("Mobile").sprite.name);
             game.Restart();
             To(game, "Sleep", "Boy").Do("drag Rattle RattleTarget");
             Assert.False(game.Active("MobileBoy_3/LockedHolder"));
