@@ -1,10 +1,11 @@
 // Stand-in for the AdvancedMobilePaint asset (not the asset; a renderer, not rebuilt): it keeps
-// the colour, brush, canvas texture and flags that the scripts set, and draws nothing.
+// the colour, the brush mode and the draw flags that the scripts set; the brush's shape, size,
+// pattern and additive flags and the canvas texture are taken and dropped. It draws nothing.
 using UnityEngine;
 
 namespace AdvancedMobilePaint
 {
-    public enum VectorBrush { Circle, Rectangle }
+    public enum VectorBrush { Circle }
 
     public enum BrushMode { Vector, FloodFill }
 
@@ -13,15 +14,12 @@ namespace AdvancedMobilePaint
         public Color paintColor;
         public bool drawEnabled, drawIntended, canDrawOnBlack = true;
         public BrushMode brushMode;
-        public VectorBrush vectorBrush;
-        public int brushWidth, brushHeight;
-        public Texture2D canvasTexture;
 
         public void SetVectorBrush(VectorBrush brush, int width, int height, Color color, Texture2D pattern,
                                    bool isAdditive, bool isJet, bool useAdditiveColors, bool usePatterns)
         {
             brushMode = BrushMode.Vector;
-            vectorBrush = brush; brushWidth = width; brushHeight = height; paintColor = color;
+            paintColor = color;
         }
 
         public void SetFloodFillBrush(Color color, bool usePattern)
@@ -30,11 +28,7 @@ namespace AdvancedMobilePaint
             paintColor = color;
         }
 
-        public void SetMandalaTexture(Texture2D texture, FilterMode filterMode)
-        {
-            canvasTexture = texture;
-            texture.filterMode = filterMode;
-        }
+        public void SetMandalaTexture(Texture2D texture, FilterMode filterMode) { }
 
         public void EquilizePixelUVs() { }
     }

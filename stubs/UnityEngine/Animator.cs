@@ -63,7 +63,6 @@ namespace UnityEngine
         internal string name;
         public int nameHash => Animator.StringToHash(name ?? "");
         public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
         public bool IsName(string n) => n == name;
     }
 
@@ -86,7 +85,6 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
-            get => controller;
             set
             {
                 controller = value as AnimatorController;
@@ -153,7 +151,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             layers.TryGetValue(layerIndex, out var ls)
-                ? new AnimatorStateInfo { name = ls.state, length = ls.length, normalizedTime = ls.length > 0 ? ls.time / ls.length : 0 }
+                ? new AnimatorStateInfo { name = ls.state, length = ls.length }
                 : new AnimatorStateInfo();
 
         public void SetBool(string name, bool value) => bools[name] = value;

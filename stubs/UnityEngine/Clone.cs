@@ -38,13 +38,12 @@ namespace UnityEngine
         {
             var go = src is RectTransform ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
             go.tag = src.gameObject.tag;
-            go.layer = src.gameObject.layer;
             go.activeField = src.gameObject.activeField;
             var t = go.transform;
             t.localPosition = src.localPosition; t.localScale = src.localScale; t.localRotation = src.localRotation;
             if (src is RectTransform sr && t is RectTransform tr)
             {
-                tr.sizeDelta = sr.sizeDelta; tr.anchorMin = sr.anchorMin; tr.anchorMax = sr.anchorMax; tr.pivot = sr.pivot;
+                tr.sizeDelta = sr.sizeDelta; tr.anchorMin = sr.anchorMin; tr.anchorMax = sr.anchorMax;
             }
             map[src.gameObject] = go;
             map[src] = t;

@@ -18,21 +18,19 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject => EventSystem.current.currentSelectedGameObject;
     }
 
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     public class EventSystem
     {
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
-        public int pixelDragThreshold { get; set; } = 10;
+        /// <summary>Taken and dropped: a press here never turns into a drag.</summary>
+        public int pixelDragThreshold { set { } }
         GameObject pressed;
         bool overUI, clearOver;
 
@@ -50,7 +48,7 @@ namespace UnityEngine.EventSystems
         internal void ProcessInput()
         {
             if (clearOver) { overUI = false; clearOver = false; }
-            var data = new PointerEventData(this) { position = Input.mousePosition };
+            var data = new PointerEventData(this);
             if (Input.PointerWentDown)
             {
                 var ui = Input.downTarget;
@@ -72,7 +70,6 @@ namespace UnityEngine.EventSystems
             {
                 if (pressed != null)
                 {
-                    data.pointerPress = pressed;
                     Execute<IPointerUpHandler>(pressed, h => h.OnPointerUp(data));
                     if (Handler<IPointerClickHandler>(Input.overTarget) == pressed)
                         Execute<IPointerClickHandler>(pressed, h => h.OnPointerClick(data));

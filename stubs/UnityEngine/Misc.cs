@@ -32,9 +32,7 @@ namespace UnityEngine
     {
         public static float time => Engine.frame * Engine.FrameTime;
         public static float deltaTime => Engine.FrameTime;
-        public static float fixedDeltaTime => Engine.FrameTime;
         public static float timeSinceLevelLoad => time - Engine.levelLoadTime;
-        public static int frameCount => (int)Engine.frame;
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Escape = 27 }
@@ -91,12 +89,10 @@ namespace UnityEngine
     public static class Application
     {
         /// <summary>host: the package name the activity reports.</summary>
-        public static string identifier { get; set; } = "com.example.standin";
-        public static bool isPlaying => true;
+        public static string identifier { get; } = "com.example.standin";
         public static string loadedLevelName => Engine.activeScene;
 
         public static void LoadLevel(string name) => Engine.RequestLoad(Engine.SceneIndex(name), name);
-        public static void LoadLevel(int index) => Engine.RequestLoad(index, index.ToString());
         public static AsyncOperation LoadLevelAsync(string name)
         {
             var op = new AsyncOperation();
@@ -178,7 +174,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     public class PropertyAttribute : Attribute { }
     public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } }
     public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
     public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
     public sealed class CreateAssetMenuAttribute : Attribute
@@ -228,19 +224,14 @@ namespace UnityEngine
     }
 
     public enum TextureFormat { RGBA32 = 4 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Bilinear }
 
     public class Texture : Object { public FilterMode filterMode; }
 
     public sealed class Texture2D : Texture
     {
-        public int width { get; }
-        public int height { get; }
         Color[] pixels;
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain)
-        {
-            this.width = width; this.height = height; pixels = new Color[width * height];
-        }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) => pixels = new Color[width * height];
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
         public void Apply() { }
@@ -283,10 +274,7 @@ namespace UnityEngine
         public void Stop() => playing = false;
     }
 
-    public class Collider2D : Behaviour
-    {
-        public Vector2 offset;
-    }
+    public class Collider2D : Behaviour { }
 
     public sealed class BoxCollider2D : Collider2D
     {
@@ -297,8 +285,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Vector2 point { get; internal set; }
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -309,15 +295,14 @@ namespace UnityEngine
             var hits = Engine.LiveComponents<BoxCollider2D>().Where(c => c.enabled && Contains(c, origin)).ToList();
             var best = hits.Select((c, i) => (c, i)).OrderBy(h => h.c.transform.position.z).ThenByDescending(h => h.i)
                 .Select(h => h.c).FirstOrDefault();
-            return new RaycastHit2D { collider = best, point = origin };
+            return new RaycastHit2D { collider = best };
         }
 
         static bool Contains(BoxCollider2D c, Vector2 p)
         {
             Vector3 s = c.transform.lossyScale, pos = c.transform.position;
-            float cx = pos.x + c.offset.x * s.x, cy = pos.y + c.offset.y * s.y;
             float hw = Math.Abs(c.size.x * s.x) / 2, hh = Math.Abs(c.size.y * s.y) / 2;
-            return Math.Abs(p.x - cx) <= hw && Math.Abs(p.y - cy) <= hh;
+            return Math.Abs(p.x - pos.x) <= hw && Math.Abs(p.y - pos.y) <= hh;
         }
     }
 }

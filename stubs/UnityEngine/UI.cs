@@ -66,7 +66,7 @@ namespace UnityEngine.UI
     [System.Serializable]
     public sealed class RectOffset
     {
-        public int left, right, top, bottom;
+        public int top, bottom;
     }
 
     public abstract class LayoutGroup : Behaviour
