@@ -21,7 +21,13 @@ public class GameController : MonoBehaviour
 
     public static bool canShowStartInterstitial = false;
 
-    public enum gameModes { Construct = 1, Puzzle, InApp1, InApp2 }
+    public enum gameModes
+    {
+        Construct = 1,
+        Puzzle,
+        InApp1,
+        InApp2
+    }
 
     private void Awake()
     {

@@ -11,7 +11,10 @@ public class MenuButtonController : MonoBehaviour
     public GameObject icon;
     public int state;
 
-    public enum buttonState { MENU }
+    public enum buttonState
+    {
+        MENU
+    }
 
     // Start is called before the first frame update
     void Start()

@@ -13,57 +13,57 @@ using UnityEngine;
 /// </summary>
 public enum EEffectTriggerEnum
 {
-	None,
-	WhileItemStays,
-	OnTargetDone,
+    None,
+    WhileItemStays,
+    OnTargetDone,
 }
 
 public class TargetCondition_FinishAfterPeriodOfTime : TargetConditionBase {
-	[Tooltip("Seconds an item must stay on the target; 0 finishes at once")]
-	public float periodOfTime;
-	public ItemEffect targetEffects;
+    [Tooltip("Seconds an item must stay on the target; 0 finishes at once")]
+    public float periodOfTime;
+    public ItemEffect targetEffects;
 
-	float timeOnTarget;
-	bool itemOnTarget;
-	bool targetDone;
+    float timeOnTarget;
+    bool itemOnTarget;
+    bool targetDone;
 
-	public override void TargetCondition(Transform item) {
-		if (targetDone)
-			return;
+    public override void TargetCondition(Transform item) {
+        if (targetDone)
+            return;
 
-		if (!itemOnTarget) {
-			itemOnTarget = true;
-			event_TargetTriggerEnter.Invoke();
-		}
+        if (!itemOnTarget) {
+            itemOnTarget = true;
+            event_TargetTriggerEnter.Invoke();
+        }
 
-		if (effectTriggerEnum == EEffectTriggerEnum.WhileItemStays)
-			TargetEffects_Start();
+        if (effectTriggerEnum == EEffectTriggerEnum.WhileItemStays)
+            TargetEffects_Start();
 
-		timeOnTarget += Time.deltaTime;
-		// A small margin keeps float sums of the frame time from needing one step more.
-		if (timeOnTarget >= periodOfTime - 0.001f) {
-			targetDone = true;
-			if (effectTriggerEnum == EEffectTriggerEnum.OnTargetDone)
-				TargetEffects_Start();
-			event_TargetDone.Invoke();
-		}
-	}
+        timeOnTarget += Time.deltaTime;
+        // A small margin keeps float sums of the frame time from needing one step more.
+        if (timeOnTarget >= periodOfTime - 0.001f) {
+            targetDone = true;
+            if (effectTriggerEnum == EEffectTriggerEnum.OnTargetDone)
+                TargetEffects_Start();
+            event_TargetDone.Invoke();
+        }
+    }
 
-	public override void TargetReset() {
-		timeOnTarget = 0f;
-		itemOnTarget = false;
-		targetDone = false;
-	}
+    public override void TargetReset() {
+        timeOnTarget = 0f;
+        itemOnTarget = false;
+        targetDone = false;
+    }
 
-	public override void TargetEffects_Start() {
-		if (targetEffects != null)
-			targetEffects.ExecuteAllEffects();
-	}
+    public override void TargetEffects_Start() {
+        if (targetEffects != null)
+            targetEffects.ExecuteAllEffects();
+    }
 
-	public override void TargetEffects_Stop() {
-		if (itemOnTarget && !targetDone) {
-			itemOnTarget = false;
-			event_TargetTriggerExit.Invoke();
-		}
-	}
+    public override void TargetEffects_Stop() {
+        if (itemOnTarget && !targetDone) {
+            itemOnTarget = false;
+            event_TargetTriggerExit.Invoke();
+        }
+    }
 }
