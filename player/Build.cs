@@ -12,6 +12,8 @@ namespace Player
     {
         /// <summary>Reference pixels that span the camera's height.</summary>
         public const float CanvasHeight = 1080f;
+        /// <summary>A root canvas's scale: its reference pixels in world units.</summary>
+        public static Vector3 CanvasScale => Vector3.one * (10f / CanvasHeight);
         static readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
 
         public static void Reset() => sprites.Clear();
@@ -61,7 +63,7 @@ namespace Player
         {
             var go = new GameObject(name, typeof(RectTransform));
             ((RectTransform)go.transform).sizeDelta = new Vector2(CanvasHeight * UnityEngine.Screen.width / UnityEngine.Screen.height, CanvasHeight);
-            go.transform.localScale = Vector3.one * (10f / CanvasHeight);
+            go.transform.localScale = CanvasScale;
             go.AddComponent<UnityEngine.Canvas>();
             go.AddComponent<GraphicRaycaster>();
             return go;

@@ -118,7 +118,7 @@ namespace Player
             sc.iconPrefab = Prefab(() =>
             {
                 var icon = Ui("ColorIcon", null, 0, 0, 160, 110);
-                icon.transform.localScale = Vector3.one * (10f / CanvasHeight);
+                icon.transform.localScale = CanvasScale;
                 icon.Button();
                 icon.Add<ButtonColor>(b => b.color = Ui("Color", icon.transform, 0, 0, 90, 90).Image("ColorBlob"));
                 return icon;
@@ -126,7 +126,7 @@ namespace Player
             sc.objectInterfacePrefab = Prefab(() =>
             {
                 var entry = Ui("ObjectEntry", null, 0, 0, 160, 160);
-                entry.transform.localScale = Vector3.one * (10f / CanvasHeight);
+                entry.transform.localScale = CanvasScale;
                 entry.Image("ObjectEntry");
                 entry.Add<ButtonObject>(b => b.icon = Ui("Icon", entry.transform, 0, 0, 140, 140));
                 return entry;
