@@ -11,7 +11,7 @@ public class SMB_StartFromRandomFrame : StateMachineBehaviour
     {
         if (!randomized)
         {
-            animator.Play(stateInfo.nameHash, layerIndex, Random.Range(0.0f, stateInfo.length));
+            animator.Play(stateInfo.nameHash, layerIndex, Random.Range(0.0f, 1.0f));
             randomized = true;
         }
     }

@@ -54,6 +54,14 @@ namespace Tests
             menu.DisableObject("RateButton");
             Assert.False(game.Active("RateButton"));
 
+            // A random frame of a 20 s state is a point within it, not 20 times past its end.
+            Random.seed = 1;
+            var flicker = Build.Obj("Flicker").Animator(new AnimatorController("Flicker").State("Out")
+                .State("Flicker", 20f, 0, "Out").Behaviour<SMB_StartFromRandomFrame>("Flicker"));
+            flicker.Play("Flicker");
+            game.Do("wait 0.04");
+            Assert.True(flicker.GetCurrentAnimatorStateInfo(0).IsName("Flicker"));
+
             Object.FindObjectOfType<GlobalVariables>().DisableLog();
             int lines = game.Log.Count;
             Debug.Log("not written");
