@@ -54,12 +54,13 @@ public class TutorialController : MonoBehaviour {
     void OnEnable()
     {
         // Runs on the first enable, or on every enable when reInitializeOnEnable is set, and
-        // always restarts at step 0.
+        // always restarts at step 0, after giving back the raycasters an earlier run blocked.
         if (!initialized || reInitializeOnEnable)
         {
+            if (raycasterStates != null) RestoreRaycasters();
             stepCounter = 0;
-            StopCoroutine(Init());
-            StartCoroutine(Init());
+            StopCoroutine("Init");
+            StartCoroutine("Init");
         }
     }
 
@@ -80,6 +81,7 @@ public class TutorialController : MonoBehaviour {
 
         // tutorialSteps must hold at least one step, since index 0 is read here.
         Invoke("playCurrentStepAnimation", tutorialSteps[stepCounter].delay);
+        inDelay = true;
         yield return null;
         initialized = true;
     }

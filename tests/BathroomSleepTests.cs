@@ -51,6 +51,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ATutorialStartedOverGivesBackTheInputItBlocked()
+        {
+            var game = To(new Game(), "Bathroom", "Boy").Do("wait 1");
+            var tutorial = game.Find("Tutorial");
+            tutorial.GetComponent<TutorialController>().reInitializeOnEnable = true;
+            tutorial.SetActive(false);
+            tutorial.SetActive(true);
+            game.Do("wait 1", "drag Diaper DiaperTarget", "wait 0.3", "drag Bubbles BubblesTarget", "tap ButtonFaucet");
+            Assert.True(game.Logged("Action 2 done in phase 0"));
+        }
+
+        [Fact]
         public void SleepPlaysToTheEnd()
         {
             var game = To(new Game(new Options { Width = 2340 }), "Sleep", "Girl").Do(SleepToBook);
