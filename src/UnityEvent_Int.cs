@@ -5,7 +5,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-
+[System.Serializable]
 public class UnityEvent_Int : UnityEvent<int>
 {
 
