@@ -98,6 +98,7 @@ public class SceneController : MonoBehaviour
 
 	bool escaping = false;
 	bool switchingMode = false;
+	IEnumerator modeSwitch;
 
 	public GameObject buttonsHolder;
 	public GameObject panelsButton;
@@ -332,7 +333,7 @@ public class SceneController : MonoBehaviour
 			puzzleHits = -1;
 			puzzlePieces = 0;
 
-			StartCoroutine(InterfaceModeSwitch(SceneMode.Puzzle, SceneMode.Draw));
+			StartCoroutine(modeSwitch = InterfaceModeSwitch(SceneMode.Puzzle, SceneMode.Draw));
 		}
 
 	}
@@ -641,8 +642,8 @@ public class SceneController : MonoBehaviour
 	void RefreshDrawingColors()
 	{
 		
-		StopCoroutine(RefreshColorsCoroutine());
-		StartCoroutine(RefreshColorsCoroutine());
+		StopCoroutine("RefreshColorsCoroutine");
+		StartCoroutine("RefreshColorsCoroutine");
 		
 	}
 	
@@ -718,7 +719,7 @@ public class SceneController : MonoBehaviour
 
 	void DelayChangeMode()
 	{
-		StartCoroutine(InterfaceModeSwitch(SceneMode.Move, SceneMode.Draw));
+		StartCoroutine(modeSwitch = InterfaceModeSwitch(SceneMode.Move, SceneMode.Draw));
 	
 	}
 
@@ -729,7 +730,7 @@ public class SceneController : MonoBehaviour
 
 
 
-		StartCoroutine(InterfaceModeSwitch(SceneMode.Move, SceneMode.Draw));
+		StartCoroutine(modeSwitch = InterfaceModeSwitch(SceneMode.Move, SceneMode.Draw));
 	}
 
 	public void SwitchToConstructMode()
@@ -738,7 +739,7 @@ public class SceneController : MonoBehaviour
 			return;
 
 
-		StartCoroutine(InterfaceModeSwitch(SceneMode.Draw, SceneMode.Move));
+		StartCoroutine(modeSwitch = InterfaceModeSwitch(SceneMode.Draw, SceneMode.Move));
 	}
 	
 	IEnumerator InterfaceModeSwitch(SceneMode from, SceneMode to)
@@ -1194,7 +1195,7 @@ public class SceneController : MonoBehaviour
 
 		mode = SceneMode.Puzzle;
 		puzzleHits = 0;	
-		StartCoroutine(InterfaceModeSwitch(SceneMode.Draw, SceneMode.Puzzle));
+		StartCoroutine(modeSwitch = InterfaceModeSwitch(SceneMode.Draw, SceneMode.Puzzle));
 	}
 
 	void LoadPalette()
@@ -1517,7 +1518,7 @@ public class SceneController : MonoBehaviour
 	void InitLoad(int index)
 	{
 		if (switchingMode)
-			StopCoroutine("InterfaceModeSwitch");				
+			StopCoroutine(modeSwitch);				
 
 		Transform tr = GameObject.Find("Canvas").transform.Find("TransitionHolder");
 		((Animator)(tr.GetComponent<Animator>())).speed = 2;

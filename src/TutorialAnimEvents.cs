@@ -41,8 +41,8 @@ public class TutorialAnimEvents : MonoBehaviour {
     {
         if (step.stepType == TutorialStepType.Drag)
         {
-            StopCoroutine(MoveTutorialPointerCoroutine(step));
-            StartCoroutine(MoveTutorialPointerCoroutine(step));
+            StopCoroutine("MoveTutorialPointerCoroutine");
+            StartCoroutine("MoveTutorialPointerCoroutine", step);
         }else
         {
             Debug.Log("Step type is not Drag!");

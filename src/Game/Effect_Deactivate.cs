@@ -9,8 +9,8 @@ using UnityEngine;
 namespace Game {
 	public class Effect_Deactivate : MonoBehaviour, IEffectClass {
 		public void DoEffect (EffectParameters effectParameters = new EffectParameters()) {
-			StopCoroutine(EffectCoroutine(effectParameters));
-			StartCoroutine(EffectCoroutine(effectParameters));
+			StopCoroutine("EffectCoroutine");
+			StartCoroutine("EffectCoroutine", effectParameters);
 		}
 
 		IEnumerator EffectCoroutine (EffectParameters effectParameters) {

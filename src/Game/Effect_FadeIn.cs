@@ -25,8 +25,8 @@ namespace Game {
 			tmpImages = effectParameters.gameObject.GetComponentsInChildren<Image>(true);
 			tmpColor = new Color (0f, 0f, 0f, actualValue);
 
-			StopCoroutine(EffectCoroutine(effectParameters));
-			StartCoroutine(EffectCoroutine(effectParameters));
+			StopCoroutine("EffectCoroutine");
+			StartCoroutine("EffectCoroutine", effectParameters);
 		}
 
 		IEnumerator EffectCoroutine (EffectParameters effectParameters) {

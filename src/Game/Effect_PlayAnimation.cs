@@ -10,8 +10,8 @@ using UnityEngine;
 namespace Game { 
 	public class Effect_PlayAnimation : MonoBehaviour, IEffectClass {
 		public void DoEffect (EffectParameters effectParameters = new EffectParameters()) {
-			StopCoroutine(EffectCoroutine(effectParameters));
-			StartCoroutine(EffectCoroutine(effectParameters));
+			StopCoroutine("EffectCoroutine");
+			StartCoroutine("EffectCoroutine", effectParameters);
 		}
 
 		IEnumerator EffectCoroutine (EffectParameters effectParameters) {

@@ -14,8 +14,8 @@ namespace Game {
 			// coroutine; the coroutine looks it up again after the delay.
 			if (effectParameters.gameObject.GetComponentInChildren<ParticleSystem>() != null)
 			{
-				StopCoroutine(EffectCoroutine(effectParameters));
-				StartCoroutine(EffectCoroutine(effectParameters));
+				StopCoroutine("EffectCoroutine");
+				StartCoroutine("EffectCoroutine", effectParameters);
 			}
 			else
 			{

@@ -14,8 +14,8 @@ namespace Game {
 
 			// Without a SoundManager instance, the request is only logged and no coroutine starts.
 			if (SoundManager.Instance != null) {
-				StopCoroutine(EffectCoroutine(effectParameters));
-				StartCoroutine(EffectCoroutine(effectParameters));
+				StopCoroutine("EffectCoroutine");
+				StartCoroutine("EffectCoroutine", effectParameters);
 			}
 			else {
 				Debug.Log("SoundManager Instance is missing. Playing sound: " + effectParameters.audioName);

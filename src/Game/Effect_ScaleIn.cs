@@ -21,8 +21,8 @@ namespace Game {
 
 			scaleVector = new Vector3(actualValue, actualValue, actualValue);
 
-			StopCoroutine(EffectCoroutine(effectParameters));
-			StartCoroutine(EffectCoroutine(effectParameters));
+			StopCoroutine("EffectCoroutine");
+			StartCoroutine("EffectCoroutine", effectParameters);
 		}
 
 		IEnumerator EffectCoroutine (EffectParameters effectParameters) {
