@@ -51,7 +51,7 @@ public class BathroomLevelManager : LevelManagerBase
         diper.sprite = babyPrefab.GetComponent<BabyCharacter>().dieper.GetComponent<Image>().sprite;
         onesie[0].sprite = babyPrefab.GetComponent<BabyCharacter>().onesie[0].GetComponent<Image>().sprite;
         onesie[1].sprite = babyPrefab.GetComponent<BabyCharacter>().onesie[1].GetComponent<Image>().sprite;
-        onesie[2].sprite = babyPrefab.GetComponent<BabyCharacter>().onesie[1].GetComponent<Image>().sprite;
+        onesie[2].sprite = babyPrefab.GetComponent<BabyCharacter>().onesie[2].GetComponent<Image>().sprite;
         for (int i = 0; i < dirt.Length; i++)
         {
             dirt[i].sprite = babyPrefab.GetComponent<BabyCharacter>().dirt[i];

@@ -42,7 +42,7 @@ namespace Player
             baby.flower = Cloth("Flower");
             baby.bib = Cloth("Bib");
             baby.shirt = new[] { Cloth("Shirt", true) };
-            baby.onesie = new[] { Cloth("Onesie"), Cloth("OnesieSleeves") };
+            baby.onesie = new[] { Cloth("Onesie"), Cloth("OnesieSleeveLeft"), Cloth("OnesieSleeveRight") };
             baby.shorts = new[] { Cloth("Shorts", true) };
             baby.socks = new[] { Cloth("SocksLeft", true), Cloth("SocksRight", true) };
             var cloud = Ui("CloudHolder", holder.transform, 200, 300, 200, 200);
