@@ -69,12 +69,13 @@ public class PopUpDrawing : MonoBehaviour
 
     public void ChangeDrawingColor(GameObject go)
     {
-        // Hides the first child of every colour button, including the pressed one, before taking
-        // the new colour from the Image on the passed object.
+        // Hides the first child of every colour button but the pressed one, before taking the new
+        // colour from the Image on the passed object.
         for (int i = 0; i < colorButtonsHolder.childCount; i++)
         {
             colorButtonsHolder.GetChild(i).GetChild(0).gameObject.SetActive(false);
         }
+        go.transform.GetChild(0).gameObject.SetActive(true);
 
         currentColor = go.GetComponent<Image>().color;
         paintEngine.paintColor = currentColor;

@@ -127,9 +127,8 @@ namespace Player
             {
                 var b = Ui(name, pad.colorButtonsHolder, 0, y, 120, 120);
                 b.Image(name).color = color;
-                var mark = Ui("Selected", b.transform, 0, 0, 140, 140, active: color == Color.red);
-                mark.Image("ColorSelected");
-                b.Button((menu, "ButtonClickSound", null), (pad, "ChangeDrawingColor", b), (mark, "SetActive", true));
+                Ui("Selected", b.transform, 0, 0, 140, 140, active: color == Color.red).Image("ColorSelected");
+                b.Button((menu, "ButtonClickSound", null), (pad, "ChangeDrawingColor", b));
             }
             foreach (var (name, method, y) in new[] { ("ButtonBrush", "SetVectorBrush", 300f), ("ButtonFill", "SetFloodFill", 100f), ("ButtonClear", "ClearAll", -100f), ("ButtonFinish", "FinishDrawing", -300f) })
                 Ui(name, body, 750, y, 150, 150).Button((menu, "ButtonClickSound", null), (pad, method, null));
