@@ -158,6 +158,7 @@ public class ItemState : MonoBehaviour
 
 	void OnDestroy()
 	{
+		itemSelected.RemoveListener(ItemSelected);
 		switch (stateOfItem)
 		{
 			case StateOfItemEnum.Normal:
