@@ -54,7 +54,7 @@ namespace Tests
             menu.DisableObject("RateButton");
             Assert.False(game.Active("RateButton"));
 
-            // A random frame of a 20 s state is a point within it, not 20 times past its end.
+            // The random start of a 20 s state lies within it, so the state has not ended a frame later.
             Random.seed = 1;
             var flicker = Build.Obj("Flicker").Animator(new AnimatorController("Flicker").State("Out")
                 .State("Flicker", 20f, 0, "Out").Behaviour<SMB_StartFromRandomFrame>("Flicker"));
