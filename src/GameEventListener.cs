@@ -27,7 +27,7 @@ public class GameEventListener : MonoBehaviour
 
 	public void AddListener(UnityAction unityAction)
     {
-		Debug.Log("unityAction " + ((Delegate)unityAction).Method.Name);
+		Debug.Log("unityAction " + unityAction.Method.Name);
 		response.AddListener(unityAction);
     }
 

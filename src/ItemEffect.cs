@@ -32,7 +32,7 @@ public class ItemEffect : MonoBehaviour {
             return;
         }
 
-        effectClasses = GetComponents<IEffectClass>() as IEffectClass[];
+        effectClasses = GetComponents<IEffectClass>();
     }
 
     public void ExecuteAllEffects() {

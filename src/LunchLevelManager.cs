@@ -240,6 +240,6 @@ public class LunchLevelManager : LevelManagerBase
         buttonNext.SetActive(true);
         buttonHome.SetActive(false);
         Debug.Log("Level is done");
-        SingletonMonoBehaviour<AndroidInterface>.Instance.GameFinish();
+        AndroidInterface.Instance.GameFinish();
     }
 }

@@ -168,7 +168,7 @@ public class PlaygroundLevelManager : LevelManagerBase
     {
         StartCoroutine(LevelDoneCoroutine());
         Debug.Log("Level is done");
-        SingletonMonoBehaviour<AndroidInterface>.Instance.GameFinish();
+        AndroidInterface.Instance.GameFinish();
     }
 
     IEnumerator BabySlide(Transform baby)

@@ -113,6 +113,6 @@ public class PlayroomLevelManager : LevelManagerBase
         buttonNext.SetActive(true);
         buttonHome.SetActive(false);
         Debug.Log("Level is done");
-        SingletonMonoBehaviour<AndroidInterface>.Instance.GameFinish();
+        AndroidInterface.Instance.GameFinish();
     }
 }

@@ -281,7 +281,7 @@ public class SceneController : MonoBehaviour
 			}
 
 			List<GameObject> l = new List<GameObject>();
-			l = Enumerable.ToList(Enumerable.OrderBy(l, o => o.transform.localPosition.z));
+			l = l.OrderBy(o => o.transform.localPosition.z).ToList();
 			
 			for(int i = 0; i < l.Count; i++)
 			{
@@ -692,7 +692,7 @@ public class SceneController : MonoBehaviour
 			ScrollRect s =  colorsPanel.transform.GetChild(1).GetComponent<ScrollRect>();
 			RectTransform rt = colorsPanel.transform.GetChild(1).GetChild(0).gameObject.GetComponent<RectTransform>();
 
-			((RectTransform)rt.GetChild(defaultColorIndex)).gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(20,colorsPanel.transform.GetChild(1).GetChild(0).GetChild(defaultColorIndex).gameObject.GetComponent<RectTransform>().anchoredPosition.y);
+			rt.GetChild(defaultColorIndex).gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(20,colorsPanel.transform.GetChild(1).GetChild(0).GetChild(defaultColorIndex).gameObject.GetComponent<RectTransform>().anchoredPosition.y);
             Vector2 viewportLocalPosition = s.transform.InverseTransformPoint(rt.position) - s.transform.InverseTransformPoint(rt.GetChild(defaultColorIndex).position );
 			
 			if(viewportLocalPosition.y > rt.anchoredPosition.y)
@@ -708,7 +708,7 @@ public class SceneController : MonoBehaviour
 	{
 		if(colorsPanel.transform.GetChild(1).GetChild(0).GetChild(0).gameObject != null)
 		{
-			((RectTransform)colorsPanel.transform.GetChild(1).GetChild(0).GetChild(0).gameObject.transform).GetComponent<RectTransform>().anchoredPosition = new Vector2(20,colorsPanel.transform.GetChild(1).GetChild(0).GetChild(0).gameObject.GetComponent<RectTransform>().anchoredPosition.y);
+			colorsPanel.transform.GetChild(1).GetChild(0).GetChild(0).gameObject.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(20,colorsPanel.transform.GetChild(1).GetChild(0).GetChild(0).gameObject.GetComponent<RectTransform>().anchoredPosition.y);
 		}
 	}
 
@@ -796,13 +796,13 @@ public class SceneController : MonoBehaviour
 		
 		if(objectsPanel.activeInHierarchy)
 		{
-			(objectsPanel.GetComponent<Animator>()).Play("ObjectPanelClosed");
+			objectsPanel.GetComponent<Animator>().Play("ObjectPanelClosed");
 			objectsPanelOpen = false;
 		}
 		
 		if(colorsPanel.activeInHierarchy)
 		{
-			((Animator)colorsPanel.GetComponent<Animator>()).Play("ColorsPanelClosed");
+			colorsPanel.GetComponent<Animator>().Play("ColorsPanelClosed");
 			colorsPanelOpen = false;
 		}
 
@@ -943,14 +943,14 @@ public class SceneController : MonoBehaviour
 		if(objectsPanel.activeInHierarchy)
 		{
 
-			(objectsPanel.GetComponent<Animator>()).Play("ObjectPanelOpen");
+			objectsPanel.GetComponent<Animator>().Play("ObjectPanelOpen");
 			objectsPanelOpen = true;
 			objectsPanel.transform.GetChild(1).GetChild(0).gameObject.GetComponent<DynamicContentSize>().SetSizeAndChildern();
 		}
 		
 		if(colorsPanel.activeInHierarchy)
 		{
-			((Animator)colorsPanel.GetComponent<Animator>()).Play("ColorsPanelOpen");
+			colorsPanel.GetComponent<Animator>().Play("ColorsPanelOpen");
 			colorsPanelOpen = true;
 			SelectFirstColor();
 		}
@@ -1035,7 +1035,7 @@ public class SceneController : MonoBehaviour
 			}
 	
 			List<GameObject>  l = new List<GameObject>();
-			l = Enumerable.ToList(Enumerable.OrderBy(l, o => o.transform.localPosition.z));
+			l = l.OrderBy(o => o.transform.localPosition.z).ToList();
 			
 			for(int i = 0; i < l.Count; i++)
 			{
@@ -1301,7 +1301,7 @@ public class SceneController : MonoBehaviour
 	{
 		selectScenePanel.SetActive(true);
 		Transform tr = GameObject.Find("Canvas").transform.Find("TransitionHolder");
-		((Animator)(tr.GetComponent<Animator>())).speed = 1;
+		tr.GetComponent<Animator>().speed = 1;
 		tr.GetComponent<Animator>().Play("StartTransition");
 	}
 
@@ -1442,7 +1442,7 @@ public class SceneController : MonoBehaviour
 		SetEpisodes();
 		
 		
-		sceneObjects = (SceneObjects)(Resources.Load("SceneObjectsConfig/SceneObjects" + +GameController.instance.sceneSelected));
+		sceneObjects = (SceneObjects)(Resources.Load("SceneObjectsConfig/SceneObjects" + GameController.instance.sceneSelected));
 		if (sceneObjects.colorPalette != null)
 		{
 			colorPaletteConfig = sceneObjects.colorPalette;
@@ -1521,7 +1521,7 @@ public class SceneController : MonoBehaviour
 			StopCoroutine(modeSwitch);				
 
 		Transform tr = GameObject.Find("Canvas").transform.Find("TransitionHolder");
-		((Animator)(tr.GetComponent<Animator>())).speed = 2;
+		tr.GetComponent<Animator>().speed = 2;
 		tr.GetComponent<Animator>().Play("GameplayStartTransition");
 		
 		GameController.instance.episodeSelected = index;
@@ -1928,7 +1928,7 @@ public class SceneController : MonoBehaviour
 	public void BackButton()
 	{
 		Transform tr = GameObject.Find("Canvas").transform.Find("TransitionHolder");
-		((Animator)(tr.GetComponent<Animator>())).speed = 2;
+		tr.GetComponent<Animator>().speed = 2;
 		tr.GetComponent<Animator>().Play("GameplayStartTransition");
 		Invoke("GoToEpisodes",1f);
 	}
