@@ -9,7 +9,7 @@ public class GameController : MonoBehaviour
     public SceneData[] scenes;
     public int sceneSelected;
     public int episodeSelected;
-    public static int gameMode = 2;
+    public static int gameMode = (int)gameModes.Puzzle;
     public static bool removeAds = false, scene1video = false, scene2video = false, scene3video = false, scene4video = false;
     public TextAsset messages;
 

@@ -31,7 +31,7 @@ public class MenuButtonController : MonoBehaviour
 
                 if (state == 0)
                 {
-                    if (GameController.gameMode == 1)
+                    if (GameController.gameMode == (int)GameController.gameModes.Construct)
                     {
                         constructDrawButtonGroup.GetComponent<Animator>().Play("Open");                        
                     }
@@ -43,7 +43,7 @@ public class MenuButtonController : MonoBehaviour
                 }
                 else
                 {
-                    if (GameController.gameMode == 1)
+                    if (GameController.gameMode == (int)GameController.gameModes.Construct)
                     {
                         constructDrawButtonGroup.GetComponent<Animator>().Play("Close");                        
                     }

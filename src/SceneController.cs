@@ -115,11 +115,11 @@ public class SceneController : MonoBehaviour
 
 		LoadPalette();
 
-		if (GameController.gameMode == 1)
+		if (GameController.gameMode == (int)GameController.gameModes.Construct)
 		{
 			SetModeMove();
 		}
-		else if(GameController.gameMode == 2)
+		else if(GameController.gameMode == (int)GameController.gameModes.Puzzle)
 		{
 			mode = SceneMode.Puzzle;
 			Debug.Log("IM PUZZLE ON START!");

@@ -4,8 +4,8 @@
  * RedoLastStep makes the return trip, so the same Step objects travel between the two stacks. Move
  * and paint steps swap the stored value with the current one, so one record serves both
  * directions. The public doingWork flag blocks overlapping undo or redo calls, and show or hide
- * steps keep it set until PlacementSort ends at the end of the frame. In game mode 1, replaying a
- * step also switches the SceneController into the matching mode.
+ * steps keep it set until PlacementSort ends at the end of the frame. In the Construct game mode,
+ * replaying a step also switches the SceneController into the matching mode.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -59,13 +59,13 @@ public class UndoController : MonoBehaviour
     }
 
     /// <summary>
-    /// In any game mode except 1 both histories are wiped. In mode 1 each stack is filtered by step
-    /// type, depending on the current SceneController mode.
+    /// In any game mode except Construct both histories are wiped. In Construct each stack is
+    /// filtered by step type, depending on the current SceneController mode.
     /// </summary>
     public void ClearSteps()
     {
         doingWork = true;
-        if (GameController.gameMode != 1)
+        if (GameController.gameMode != (int)GameController.gameModes.Construct)
         {
             steps.Clear();
             redoSteps.Clear();
@@ -180,7 +180,7 @@ public class UndoController : MonoBehaviour
             switch (step.type)
             {
                 case 0: //visible
-                    if(GameController.gameMode == 1)
+                    if(GameController.gameMode == (int)GameController.gameModes.Construct)
                     {
                         if (gameObject.GetComponent<SceneController>().mode == SceneController.SceneMode.Move)
                         {
@@ -204,7 +204,7 @@ public class UndoController : MonoBehaviour
 
                     if (step.target.activeInHierarchy) //only if the target is active do we want to do anything
                     {
-                        if (GameController.gameMode == 1)
+                        if (GameController.gameMode == (int)GameController.gameModes.Construct)
                         {
                             if (gameObject.GetComponent<SceneController>().mode == SceneController.SceneMode.Move || gameObject.GetComponent<SceneController>().mode == SceneController.SceneMode.Construct)
                             {
@@ -234,7 +234,7 @@ public class UndoController : MonoBehaviour
 
                     break;
                 case 3: //hidden
-                    if (GameController.gameMode == 1)
+                    if (GameController.gameMode == (int)GameController.gameModes.Construct)
                     {
                         if (gameObject.GetComponent<SceneController>().mode == SceneController.SceneMode.Move)
                         {
@@ -277,7 +277,7 @@ public class UndoController : MonoBehaviour
             {
                 case 0: //VISIBLE
 
-                    if (GameController.gameMode == 1)
+                    if (GameController.gameMode == (int)GameController.gameModes.Construct)
                     {
                         if (gameObject.GetComponent<SceneController>().mode == SceneController.SceneMode.Move)
                         {
@@ -300,7 +300,7 @@ public class UndoController : MonoBehaviour
 
                     if (step.target.activeInHierarchy)
                     {
-                        if (GameController.gameMode == 1)
+                        if (GameController.gameMode == (int)GameController.gameModes.Construct)
                         {
                             if (gameObject.GetComponent<SceneController>().mode == SceneController.SceneMode.Move || gameObject.GetComponent<SceneController>().mode == SceneController.SceneMode.Construct)
                             {
@@ -326,7 +326,7 @@ public class UndoController : MonoBehaviour
 
                     break;
                 case 3:
-                    if (GameController.gameMode == 1)
+                    if (GameController.gameMode == (int)GameController.gameModes.Construct)
                     {
                         if (gameObject.GetComponent<SceneController>().mode == SceneController.SceneMode.Move)
                         {
