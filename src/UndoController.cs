@@ -75,7 +75,7 @@ public class UndoController : MonoBehaviour
             if (sceneController.mode == SceneController.SceneMode.Move)
             {
                 //we only want to remove painted steps.
-                Stack<Step> paintSteps = new Stack<Step>();
+                Stack<Step> keptSteps = new Stack<Step>();
                 // Popping into a temporary stack and popping back keeps the survivors' order:
                 // bottom to top [A move, B paint, C show] pops as C, B, A; C and A go into the
                 // temporary stack with A on top, then return A first, so A again lies below C.
@@ -84,17 +84,16 @@ public class UndoController : MonoBehaviour
                     var currentStep = steps.Pop();
                     if (currentStep.type != 2)
                     {
-                        paintSteps.Push(currentStep);
+                        keptSteps.Push(currentStep);
                     }
                     
                 }
 
-                while (paintSteps.Count != 0)
+                while (keptSteps.Count != 0)
                 {
-                    var cStep = paintSteps.Pop();
-                    steps.Push(cStep);
+                    steps.Push(keptSteps.Pop());
                 }
-                paintSteps.Clear();
+                keptSteps.Clear();
 
                 // The redo stack gets the same filter, with its order kept the same way.
                 while (redoSteps.Count != 0)
@@ -102,15 +101,14 @@ public class UndoController : MonoBehaviour
                     var currentStep = redoSteps.Pop();
                     if (currentStep.type != 2)
                     {
-                        paintSteps.Push(currentStep);
+                        keptSteps.Push(currentStep);
                     }
 
                 }
 
-                while (paintSteps.Count != 0)
+                while (keptSteps.Count != 0)
                 {
-                    var cStep = paintSteps.Pop();
-                    redoSteps.Push(cStep);
+                    redoSteps.Push(keptSteps.Pop());
                 }
 
             }
@@ -118,37 +116,35 @@ public class UndoController : MonoBehaviour
             {
                 // Outside Move mode the opposite filter runs: only paint steps (type 2) survive in
                 // both stacks, in their original order.
-                Stack<Step> constructSteps = new Stack<Step>();
+                Stack<Step> keptSteps = new Stack<Step>();
                 while (steps.Count != 0)
                 {
                     var currentStep = steps.Pop();
                     if (currentStep.type == 2)
                     {
-                        constructSteps.Push(currentStep);
+                        keptSteps.Push(currentStep);
                     }
                 }
 
-                while (constructSteps.Count != 0)
+                while (keptSteps.Count != 0)
                 {
-                    var cStep = constructSteps.Pop();
-                    steps.Push(cStep);
+                    steps.Push(keptSteps.Pop());
                 }
-                constructSteps.Clear();
+                keptSteps.Clear();
 
                 while (redoSteps.Count != 0)
                 {
                     var currentStep = redoSteps.Pop();
                     if (currentStep.type == 2)
                     {
-                        constructSteps.Push(currentStep);
+                        keptSteps.Push(currentStep);
                     }
 
                 }
 
-                while (constructSteps.Count != 0)
+                while (keptSteps.Count != 0)
                 {
-                    var cStep = constructSteps.Pop();
-                    redoSteps.Push(cStep);
+                    redoSteps.Push(keptSteps.Pop());
                 }
 
 
