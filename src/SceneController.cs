@@ -1872,9 +1872,9 @@ public class SceneController : MonoBehaviour
 	}
 	
 	
-	IEnumerator StartRandomAnimationScenes(bool t)
+	IEnumerator StartRandomAnimationScenes(bool sceneHolders)
 	{
-		if (t)
+		if (sceneHolders)
 		{
 			
 			for (int i = 0; i < 7; i++)
