@@ -1,4 +1,4 @@
-// Gameplay, the colouring and puzzle scene (J13): pick a scene and an episode, place the pieces,
+// Gameplay, the colouring and puzzle scene: pick a scene and an episode, place the pieces,
 // colour, undo, redo, clean, and go back; then the puzzle's rules, FindObjectRoot and
 // GetAspectRatio.
 using System.Globalization;

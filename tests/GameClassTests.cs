@@ -12,7 +12,7 @@ namespace Tests
     public class GameClassTests
     {
         static GameObject Place(Game game, System.Func<GameObject> make) =>
-            (GameObject)Object.Instantiate(Build.Prefab(make), game.Find("Canvas").transform);
+            Object.Instantiate(Build.Prefab(make), game.Find("Canvas").transform);
 
         /// <summary>An item at (-300, 0), its target at (300, 0) and an empty spot, in MainScene.</summary>
         static (ItemDrag item, List<int> done) DragFixture(Game game, float period)

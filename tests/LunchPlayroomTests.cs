@@ -1,6 +1,5 @@
-// The lunch and playroom activities (jobs J8, J9) played through the player's commands, then the
-// rules they rest on: each Game.Effect_* through ItemEffect, and PotionDragScript's limits and
-// glide back.
+// The lunch and playroom activities played through the player's commands, then the rules they
+// rest on: each Game.Effect_* through ItemEffect, and PotionDragScript's limits and glide back.
 using System;
 using System.Linq;
 using UnityEngine;

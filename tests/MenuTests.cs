@@ -1,12 +1,11 @@
 using System.IO;
-using System.Linq;
 using Player;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs J1–J5: the start and the menus.</summary>
+    /// <summary>The start and the menus.</summary>
     public class MenuTests
     {
         [Fact]

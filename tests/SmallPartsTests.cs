@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Player;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
