@@ -26,7 +26,6 @@ namespace Player
             BathroomScene.Register();
             SleepScene.Register();
             LunchScene.Register();
-            LearnScene.Register();
             ColoringScene.Register();
         }
     }

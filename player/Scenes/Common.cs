@@ -1,7 +1,6 @@
 // Parts that many scenes share: the menu canvas with its MenuManager, transition and pop-ups,
 // pop-up menus, and the Home and Next buttons of the activities.
 using UnityEngine;
-using UnityEngine.UI;
 using static Player.Build;
 
 namespace Player

@@ -167,10 +167,5 @@ namespace Player
                 Level("DifferencesRoom", At(DifferencePicture.Picture2, -100, -200), At(DifferencePicture.Picture1, 250, 60)),
             });
         }
-
-        /// <summary>The resources this scene loads: only the babies (Characters).</summary>
-        public static void Register()
-        {
-        }
     }
 }
